@@ -8,10 +8,10 @@ namespace Outlook2010TaskButton
     public class BrightnessValueConverter : IValueConverter
     {
         /// <summary>
-        /// Value must be a SolidColorBrush or the cast throws. Parameter is parsed with
-        /// double.Parse under the thread's culture, not the culture argument. For example, "0.8"
-        /// gives 80% of the original brightness. A new brush is returned and the input brush is
-        /// left unchanged.
+        /// Value must be a SolidColorBrush or the cast throws. Parameter is read with the
+        /// invariant culture, as XAML writes it. For example, "0.8" gives 80% of the original
+        /// brightness; brightness above 100% is clamped. A new brush is returned and the input
+        /// brush is left unchanged.
         /// </summary>
         public object Convert(object value, Type targetType,
                               object parameter, System.Globalization.CultureInfo culture)
@@ -34,10 +34,10 @@ namespace Outlook2010TaskButton
             HsbColor hsbColor = RgbToHsb(rgbColor);
 
             //cast parameter to a double value
-            double percentage = double.Parse(parameter.ToString());
+            double percentage = System.Convert.ToDouble(parameter, System.Globalization.CultureInfo.InvariantCulture);
 
             //change brightness
-            hsbColor.B = hsbColor.B * percentage;
+            hsbColor.B = Math.Min(hsbColor.B * percentage, 1);
 
             //convert back to RGB
             Color newRgbColor = HsbToRgb(hsbColor);
