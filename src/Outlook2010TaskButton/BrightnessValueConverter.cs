@@ -149,13 +149,11 @@ namespace Outlook2010TaskButton
                 case 0: //red is the dominant color
                     fMax = (hsbColor.B);
                     fMid = fMidInv;
-                    fMin = fMin;
                     break;
 
                 case 1: //green is the dominant color
                     fMax = fMid;
                     fMid = (hsbColor.B);
-                    fMin = fMin;
                     break;
 
                 case 2: //green is dominant
@@ -166,7 +164,6 @@ namespace Outlook2010TaskButton
 
                 case 3: //blue is dominant
                     fMax = fMin;
-                    fMid = fMid;
                     fMin = (hsbColor.B);
                     break;
 
