@@ -91,8 +91,7 @@ namespace Outlook2010TaskButton
                 return hsbColor;
             }
 
-            double nbrAlpha = alpha;
-            hsbColor.A = (nbrAlpha / 255.0);
+            hsbColor.A = alpha / 255.0;
 
             // For a grey, delta is 0 and this division yields NaN. That is harmless because S
             // becomes 0 and HsbToRgb then ignores H.
