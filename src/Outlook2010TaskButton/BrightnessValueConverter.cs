@@ -20,7 +20,7 @@ namespace Outlook2010TaskButton
             if (value == null)
                 throw new ArgumentNullException("value");
 
-            //paremeter can't be null
+            //parameter can't be null
             if (parameter == null)
                 throw new ArgumentNullException("parameter");
 
@@ -95,7 +95,7 @@ namespace Outlook2010TaskButton
 
             // For a grey, delta is 0 and this division yields NaN. That is harmless because S
             // becomes 0 and HsbToRgb then ignores H.
-            if (nbrR == max) hsbColor.H = (nbrG - nbrB) / delta; // between yellow 
+            if (nbrR == max) hsbColor.H = (nbrG - nbrB) / delta; // between yellow & magenta
             else if (nbrG == max) hsbColor.H = 2 + (nbrB - nbrR) / delta; // between cyan & yellow
             else if (nbrB == max) hsbColor.H = 4 + (nbrR - nbrG) / delta; // between magenta & cyan 
 
